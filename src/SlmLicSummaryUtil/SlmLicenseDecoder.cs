@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Text;
+using SlmClient;
 
 namespace SlmLicSummaryUtil
 {
@@ -7,6 +10,112 @@ namespace SlmLicSummaryUtil
 	{
 		public SlmLicenseDecoder()
 		{
+		}
+
+		/// <summary>
+		/// Decodes the line into licInfo. On failure only LicenseLine and ErrorMsg are set.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool GetLicInfo(string licenseLine, ref LicenseSummaryInfo licInfo)
+		{
+			SlmLicense license;
+			DateTime dateTime = DateTime.MinValue;
+			int status;
+			licInfo.LicenseLine = licenseLine;
+			status = Slm.Decode(licenseLine, out license);
+			if (status != Slm.Ok)
+			{
+				licInfo.ErrorMsg = "Cannot decode the license line (status " + status + ").";
+				LogDb(licInfo.ErrorMsg);
+				return false;
+			}
+			licInfo.FeatureName = license.Feature;
+			licInfo.FeatureVersion = license.Version;
+			licInfo.VendorInfoRawString = license.Vendor;
+			licInfo.SystemName = GetSystemNameFromVendorInfo(license.Vendor);
+			licInfo.CompanyName = GetCompanyNameFromVendorInfo(license.Vendor);
+			licInfo.SystemCount = GetSystemCountFromVendorInfo(license.Vendor);
+			licInfo.LockCriteria = license.Criteria;
+			licInfo.LockCode = license.LockCode;
+			licInfo.NumTotalLicenses = license.Licenses;
+			licInfo.IsStandAlone = license.StandAlone;
+			licInfo.IsRedundant = license.Redundant;
+			licInfo.IsMajorityRule = license.Majority;
+			licInfo.IsCommuter = license.Commuter;
+			licInfo.NetworkShareLimit = license.ShareLimit;
+			licInfo.TimeOutValue = license.TimeOut;
+			licInfo.TokenValue = license.Tokens;
+			licInfo.DateBorn = GetDateTime(license.BornYear, license.BornMonth, license.BornDay, ref dateTime) ? dateTime : DateTime.MinValue;
+			licInfo.DateExp = GetDateTime(license.ExpYear, license.ExpMonth, license.ExpDay, ref dateTime) ? dateTime : DateTime.MinValue;
+			return true;
+		}
+
+		/// <summary>
+		/// Appends this machine's lock code for the criteria and returns 0, or returns a nonzero
+		/// status and appends nothing.
+		/// </summary>
+		public virtual int GetLockCode(int lockCriteria, StringBuilder sbLockCode)
+		{
+			string lockCode;
+			int status = Slm.LockCode(lockCriteria, out lockCode);
+			if (status == Slm.Ok)
+			{
+				sbLockCode.Append(lockCode);
+			}
+			return status;
+		}
+
+		public virtual int InitStandaloneLicInfo(string licenseLine)
+		{
+			return Slm.AddStandalone(licenseLine);
+		}
+
+		/// <summary>
+		/// Returns this machine's lock codes for the custom lock criteria 0x100 and 0x400, or an
+		/// empty list and a message in error when the machine has no custom lock value.
+		/// </summary>
+		public virtual List<string> GetCustomLockInfo(StringBuilder error)
+		{
+			List<string> lockCodes = new List<string>();
+			foreach (int lockCriteria in new int[2] { 0x100, 0x400 })
+			{
+				StringBuilder sbLockCode = new StringBuilder();
+				int status = GetLockCode(lockCriteria, sbLockCode);
+				if (status != Slm.Ok)
+				{
+					error.Append("No custom lock value on this machine (status " + status + ").");
+					return new List<string>();
+				}
+				lockCodes.Add(sbLockCode.ToString());
+			}
+			return lockCodes;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool GetClientVersion(StringBuilder version, StringBuilder error)
+		{
+			version.Append(Slm.ClientVersion());
+			return true;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool GetServerVersion(string server, ref Version version, StringBuilder error)
+		{
+			string text;
+			int status = Slm.ServerVersion(server, out text);
+			if (status != Slm.Ok)
+			{
+				error.Append("License server " + server + " did not give its version (status " + status + ").");
+				return false;
+			}
+			version = Version.Parse(text);
+			return true;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool IsLocalMachineVM()
+		{
+			return Slm.IsVirtualMachine();
 		}
 
 		public virtual string GetLockCriteriaDescription(string lockCriteria)
@@ -145,6 +254,28 @@ namespace SlmLicSummaryUtil
 				return string.Empty;
 			}
 			return text;
+		}
+
+		/// <summary>
+		/// Returns the digits that follow the last '.' as a boxed int, or null when there are none.
+		/// Example: "0042Lab.7Co" gives 7.
+		/// </summary>
+		private ValueType GetSystemCountFromVendorInfo(string vendorInfo)
+		{
+			int i = vendorInfo.LastIndexOf('.');
+			int j;
+			if (i < 0)
+			{
+				return null;
+			}
+			for (j = i + 1; j < vendorInfo.Length && char.IsAsciiDigit(vendorInfo[j]); j++)
+			{
+			}
+			if (int.TryParse(vendorInfo.Substring(i + 1, j - i - 1), out int result))
+			{
+				return result;
+			}
+			return null;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
