@@ -23,8 +23,9 @@ namespace SlmLicenseExtractorTests
 		[Fact]
 		public void GetLicInfoSummarizesTheLine()
 		{
-			LicenseSummaryInfo licInfo = Decode(ExampleLine + ";redundant=1;majority=1;commuter=1;sharelimit=3;timeout=600;tokens=2");
-			Assert.Equal(ExampleLine + ";redundant=1;majority=1;commuter=1;sharelimit=3;timeout=600;tokens=2", licInfo.LicenseLine);
+			string licenseLine = ExampleLine + ";redundant=1;majority=1;commuter=1;sharelimit=3;timeout=600;tokens=2";
+			LicenseSummaryInfo licInfo = Decode(licenseLine);
+			Assert.Equal(licenseLine, licInfo.LicenseLine);
 			Assert.Equal(("Analyzer", "2.1", "0042Lab.7Co", "42Lab", "Co"), (licInfo.FeatureName, licInfo.FeatureVersion, licInfo.VendorInfoRawString, licInfo.SystemName, licInfo.CompanyName));
 			Assert.Equal(7, (int)licInfo.SystemCount);
 			Assert.Equal(new DateTime(2014, 2, 1), licInfo.DateBorn);
