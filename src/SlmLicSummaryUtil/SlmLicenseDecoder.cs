@@ -121,54 +121,54 @@ namespace SlmLicSummaryUtil
 		public virtual string GetLockCriteriaDescription(string lockCriteria)
 		{
 			// Convert.ToInt32 returns 0 for null and throws FormatException for non-numeric text.
-			int lockCriteria2 = Convert.ToInt32(lockCriteria);
+			int criteria = Convert.ToInt32(lockCriteria);
 			// Order matters because only the first set bit is named. 0x100 and 0x400 take
 			// precedence over all other bits, so 0x104 gives "Custom Lock", not "Disk ID".
-			if ((lockCriteria2 & 0x100) != 0)
+			if ((criteria & 0x100) != 0)
 			{
 				return "Custom Lock";
 			}
-			if ((lockCriteria2 & 0x400) != 0)
+			if ((criteria & 0x400) != 0)
 			{
 				return "Custom Lock";
 			}
-			if ((lockCriteria2 & 1) != 0)
+			if ((criteria & 1) != 0)
 			{
 				return "ID PROM";
 			}
-			if ((lockCriteria2 & 2) != 0)
+			if ((criteria & 2) != 0)
 			{
 				return "IP Address";
 			}
-			if ((lockCriteria2 & 4) != 0)
+			if ((criteria & 4) != 0)
 			{
 				return "Disk ID";
 			}
-			if ((lockCriteria2 & 8) != 0)
+			if ((criteria & 8) != 0)
 			{
 				return "Hostname";
 			}
-			if ((lockCriteria2 & 0x10) != 0)
+			if ((criteria & 0x10) != 0)
 			{
 				return "Ethernet";
 			}
-			if ((lockCriteria2 & 0x20) != 0)
+			if ((criteria & 0x20) != 0)
 			{
 				return "NW IPX";
 			}
-			if ((lockCriteria2 & 0x40) != 0)
+			if ((criteria & 0x40) != 0)
 			{
 				return "NW Serial";
 			}
-			if ((lockCriteria2 & 0x80) != 0)
+			if ((criteria & 0x80) != 0)
 			{
 				return "Portable Server";
 			}
-			if ((lockCriteria2 & 0x200) != 0)
+			if ((criteria & 0x200) != 0)
 			{
 				return "CPU";
 			}
-			if ((lockCriteria2 & 0x800) != 0)
+			if ((criteria & 0x800) != 0)
 			{
 				return "Hard Disk Serial";
 			}
