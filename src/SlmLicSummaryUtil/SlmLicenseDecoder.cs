@@ -183,13 +183,12 @@ namespace SlmLicSummaryUtil
 		private string GetSystemNameFromVendorInfo(string vendorInfo)
 		{
 			int i;
-			int num;
-			int num2;
-			char[] array;
+			int end;
+			int start;
 			// Starts at Length - 2 so that i + 1 is always a valid index. A null argument throws.
 			for (i = vendorInfo.Length - 2; i >= 0; i--)
 			{
-				if (vendorInfo.Substring(i, 1) == "." && int.TryParse(vendorInfo.Substring(i + 1, 1), out int result))
+				if (vendorInfo.Substring(i, 1) == "." && int.TryParse(vendorInfo.Substring(i + 1, 1), out _))
 				{
 					break;
 				}
@@ -198,18 +197,17 @@ namespace SlmLicSummaryUtil
 			{
 				return string.Empty;
 			}
-			num = i - 1;
-			if (num < 0)
+			end = i - 1;
+			if (end < 0)
 			{
 				return string.Empty;
 			}
-			// Caps the result at 30 characters, indices num-29 through num.
-			num2 = ((num >= 29) ? (num - 29) : 0);
-			vendorInfo = vendorInfo.Substring(num2, num - num2 + 1);
+			// Caps the result at 30 characters, indices end-29 through end.
+			start = ((end >= 29) ? (end - 29) : 0);
+			vendorInfo = vendorInfo.Substring(start, end - start + 1);
 			if (!string.IsNullOrWhiteSpace(vendorInfo))
 			{
-				array = new char[1] { '0' };
-				vendorInfo = vendorInfo.TrimStart(array);
+				vendorInfo = vendorInfo.TrimStart('0');
 			}
 			if (string.IsNullOrWhiteSpace(vendorInfo))
 			{
@@ -224,36 +222,34 @@ namespace SlmLicSummaryUtil
 		/// </summary>
 		private string GetCompanyNameFromVendorInfo(string vendorInfo)
 		{
-			string text = "";
+			string companyName = "";
 			int i;
 			int j;
-			char[] array;
 			for (i = vendorInfo.Length - 2; i >= 0 && vendorInfo.Substring(i, 1) != "."; i--)
 			{
 			}
 			if (i >= 0)
 			{
-				text = vendorInfo.Substring(i + 1);
+				companyName = vendorInfo.Substring(i + 1);
 			}
-			for (j = 0; j < text.Length && int.TryParse(text.Substring(j, 1), out var _); j++)
+			for (j = 0; j < companyName.Length && int.TryParse(companyName.Substring(j, 1), out var _); j++)
 			{
 			}
 			// If the tail is all digits, j equals Length and the digits are kept, so only the '0'
 			// trim below applies.
-			if (j < text.Length)
+			if (j < companyName.Length)
 			{
-				text = text.Substring(j);
+				companyName = companyName.Substring(j);
 			}
-			if (!string.IsNullOrWhiteSpace(text))
+			if (!string.IsNullOrWhiteSpace(companyName))
 			{
-				array = new char[1] { '0' };
-				text = text.TrimStart(array);
+				companyName = companyName.TrimStart('0');
 			}
-			if (string.IsNullOrWhiteSpace(text))
+			if (string.IsNullOrWhiteSpace(companyName))
 			{
 				return string.Empty;
 			}
-			return text;
+			return companyName;
 		}
 
 		/// <summary>
