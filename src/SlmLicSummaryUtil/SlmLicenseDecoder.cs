@@ -279,25 +279,25 @@ namespace SlmLicSummaryUtil
 		{
 			if (year >= 1998 && year <= 32767)
 			{
-				int num = month + 1;
-				int num2;
-				if (num >= 1 && num <= 12)
+				int calendarMonth = month + 1;
+				int daysInMonth;
+				if (calendarMonth >= 1 && calendarMonth <= 12)
 				{
-					switch (num)
+					switch (calendarMonth)
 					{
 					default:
-						num2 = 31;
+						daysInMonth = 31;
 						break;
 					case 2:
 						// February is always 28 days, so day 29 in a leap year is clamped to the
 						// 28th.
-						num2 = 28;
+						daysInMonth = 28;
 						break;
 					case 4:
 					case 6:
 					case 9:
 					case 11:
-						num2 = 30;
+						daysInMonth = 30;
 						break;
 					}
 					if (day < 1)
@@ -306,9 +306,8 @@ namespace SlmLicSummaryUtil
 					}
 					// Days past the end of the month are clamped to its last day rather than
 					// rejected. Example: day 31 with month 3 gives April 30.
-					day = ((day <= num2) ? day : num2);
-					DateTime value = new DateTime(year, num, day, 0, 0, 0, DateTimeKind.Unspecified);
-					dateTime = value;
+					day = ((day <= daysInMonth) ? day : daysInMonth);
+					dateTime = new DateTime(year, calendarMonth, day, 0, 0, 0, DateTimeKind.Unspecified);
 					return true;
 				}
 				return false;
