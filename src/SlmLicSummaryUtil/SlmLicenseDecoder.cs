@@ -101,14 +101,14 @@ namespace SlmLicSummaryUtil
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool GetServerVersion(string server, ref Version version, StringBuilder error)
 		{
-			string text;
-			int status = Slm.ServerVersion(server, out text);
+			string serverVersion;
+			int status = Slm.ServerVersion(server, out serverVersion);
 			if (status != Slm.Ok)
 			{
 				error.Append("License server " + server + " did not give its version (status " + status + ").");
 				return false;
 			}
-			version = Version.Parse(text);
+			version = Version.Parse(serverVersion);
 			return true;
 		}
 
