@@ -232,7 +232,7 @@ namespace SlmLicSummaryUtil
 			{
 				companyName = vendorInfo.Substring(i + 1);
 			}
-			for (j = 0; j < companyName.Length && int.TryParse(companyName.Substring(j, 1), out var _); j++)
+			for (j = 0; j < companyName.Length && int.TryParse(companyName.Substring(j, 1), out _); j++)
 			{
 			}
 			// If the tail is all digits, j equals Length and the digits are kept, so only the '0'
